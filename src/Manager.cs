@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using TalteTix;
 
@@ -85,5 +86,20 @@ public class Manager : MonoBehaviour
         ManagerArtNet = FindAnyObjectByType<ManagerArtNet>();
         ManagerMidi = FindAnyObjectByType<ManagerMidi>();
         ManagerTrackings = FindAnyObjectByType<ManagerTrackings>();
+    }
+
+    /// <summary>
+    /// Gives a loaded object its GameObject, then calls back one frame later, as every load does.
+    /// </summary>
+    protected void OnObjectLoaded(DataObject dataObject, GameObject gameObject, ManagerObjects.ObjectLoaded objectLoadedCallBack)
+    {
+        dataObject.SetGameObject(gameObject);
+        StartCoroutine(CallBack());
+
+        IEnumerator CallBack()
+        {
+            yield return null;
+            objectLoadedCallBack(dataObject);
+        }
     }
 }

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Dummiesman;
-using Unity.Mathematics;
 using UnityEngine;
 using TalteTix;
 using static ManagerObjectsMeshes;
@@ -943,7 +942,7 @@ public class ManagerObjects : Manager
         DataObject dataObject = GetDataObject(dataObjectId);
         if (dataObject != null)
         {
-            for (int i = 0; i < dataObject.AnimationIds.Count; i++)
+            for (int i = dataObject.AnimationIds.Count - 1; i >= 0; i--)
             {
                 RemoveAnimation(dataObjectId, dataObject.AnimationIds[i]);
             }

@@ -1,0 +1,3 @@
+public class ManagerControlPanel : Manager
+{
+}

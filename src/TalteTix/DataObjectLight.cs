@@ -1,0 +1,9 @@
+namespace TalteTix
+{
+    /// <summary>
+    /// Base of the light objects.
+    /// </summary>
+    public class DataObjectLight : DataObject
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace TalteTix
+{
+    public class DataObjectLightSystem : DataObjectLight
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace TalteTix
+{
+    public class DataObjectMeshCameraFacingPlane : DataObjectMeshPrimitive
+    {
+        public DataObjectMeshCameraFacingPlane() : base(PrimitiveTypes.Quad) { }
+    }
+}

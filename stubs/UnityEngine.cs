@@ -170,8 +170,7 @@ namespace UnityEngine
         public Quaternion localRotation { get; set; } = Quaternion.identity;
         public Vector3 localScale { get; set; } = Vector3.one;
 
-        public Transform parent { get => parentRef; set => SetParent(value, true); }
-        public void SetParent(Transform parent) => SetParent(parent, true);
+        public Transform parent => parentRef;
 
         public void SetParent(Transform parent, bool worldPositionStays)
         {
@@ -257,7 +256,6 @@ namespace UnityEngine
     {
         public static void Log(object message) => Console.WriteLine(message);
         public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
-        public static void LogError(object message) => Console.WriteLine("Error: " + message);
     }
 
     public class WaitUntil

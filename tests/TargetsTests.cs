@@ -1,4 +1,3 @@
-using System;
 using TalteTix;
 using UnityEngine;
 using Xunit;

@@ -31,9 +31,6 @@ public class ProgressionBox
 
     public void SetSubStepPercentageCompleted(string step, string subStepName, float percentage)
     {
-        if (!steps.ContainsKey(step))
-            steps[step] = new Dictionary<string, float>();
-
         steps[step][subStepName] = percentage;
         Log(step + " - " + subStepName + " " + Math.Round(percentage * 100) + "%");
     }

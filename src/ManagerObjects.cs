@@ -117,7 +117,10 @@ public class ManagerObjects : Manager
                 ManagerObjectsDolly.LoadDolly(dataObject as DataObjectDolly, objectLoadedCallBack);
 
             else if (dataObject.GetType() == typeof(DataObjectAddressableUI))
-            { }
+            {
+                yield return null;
+                objectLoadedCallBack.Invoke(null);
+            }
 
             else
             {
@@ -598,9 +601,10 @@ public class ManagerObjects : Manager
             return;
         }
         
-        // This rejects parenting an object to itself or to one of its direct children, which would
-        // make a transform loop.
-        if (dataObjectId == dataObjectIdParent || dataObjectChildren.Any(c => c.Id == dataObjectIdParent))
+        // This rejects parenting an object to itself or to one of its children, at any depth, which
+        // would make a transform loop.
+        bool IsUnder(DataObject child) => child.Id == dataObjectIdParent || GetDataObjectChildren(child.Id).Any(IsUnder);
+        if (dataObjectId == dataObjectIdParent || dataObjectChildren.Any(IsUnder))
         {
             Debug.LogWarning("SetParent - Parent invalide : cycle détecté.");
             return;

@@ -425,7 +425,12 @@ public class ManagerObjectsTargets : Manager
 
 		void OnTargetTypeChanged(object obj, EventArgs args)
 		{
+			// The drag listeners move from the replaced selectable object to the new one.
+			dataObjectTarget.SelectableObject.Dragging -= OnSelectableDragging;
+			dataObjectTarget.SelectableObject.EndDrag -= OnSelectableEndDrag;
 			UpdateGameObject();
+			dataObjectTarget.SelectableObject.EndDrag += OnSelectableEndDrag;
+			dataObjectTarget.SelectableObject.Dragging += OnSelectableDragging;
 		}
 
 		void OnVirtualCameraLockedToTargetValueChanged(object obj, EventArgs args)

@@ -174,6 +174,11 @@ namespace UnityEngine
 
         public void SetParent(Transform parent, bool worldPositionStays)
         {
+            // Like the engine, a transform is never put under itself or one of its own children.
+            for (var t = parent; t != null; t = t.parentRef)
+            {
+                if (t == this) { Debug.LogWarning("Refused: " + parent.name + " is under " + name); return; }
+            }
             Vector3 p = position, s = lossyScale;
             var r = rotation;
             parentRef?.children.Remove(this);

@@ -279,10 +279,14 @@ public class ObjectsTests : SceneTest
         AssertNear(new Vector3(2, 2, 2), (cube.GetProperty("scale") as DataParameterVector3).Value);
         AssertNear(new Vector3(4, 0, 0), cube.GameObject.transform.position);
 
+        DataObject inner = AddLoaded(typeof(DataObjectGroup));
+        Objects.SetParent(inner.Id, cube.Id);
         Objects.SetParent(group.Id, group.Id);
         Objects.SetParent(group.Id, cube.Id);
+        Objects.SetParent(group.Id, inner.Id);
+        Assert.Equal(Guid.Empty, group.GetSettingParentId().Value);
         Assert.Null(group.GameObject.transform.parent);
-        Assert.Equal(new[] { cube }, changes);
+        Assert.Equal(new[] { cube, inner }, changes);
 
         Objects.SetParent(cube.Id, Guid.Empty);
         AssertNear(new Vector3(6, 6, 6), cube.GameObject.transform.localScale);

@@ -80,6 +80,12 @@ public class TargetsTests : SceneTest
         Assert.Equal(DataObjectTarget.TargetTypes.Focus, target.TargetType);
         Assert.Same(camera.GameObject.transform, target.GameObject.transform.parent);
         Assert.True(target.XAxisLocked && target.YAxisLocked);
+
+        target.GameObject.transform.position = new Vector3(0, 0, 7);
+        target.GameObject.SendMessage("OnMouseDrag");
+        target.GameObject.SendMessage("OnMouseUp");
+        Assert.Equal(7, camera.CameraFocus, 3);
+        Assert.Single(Get<ManagerCommands>().Commands);
     }
 
     [Fact]

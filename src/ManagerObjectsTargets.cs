@@ -140,7 +140,7 @@ public class ManagerObjectsTargets : Manager
 	// Unloads a target object from the loaded objects
 	void UnloadTarget(Guid targetId)
 	{
-		ObjectsTarget objectsTarget = objectsTargets.Find(managerObjectsTarget => managerObjectsTarget.DataObjectTargetId == targetId);
+		ObjectsTarget objectsTarget = objectsTargets.Find(objectsTarget => objectsTarget.DataObjectTargetId == targetId);
 
 		if (objectsTarget != null)
 		{
@@ -193,11 +193,11 @@ public class ManagerObjectsTargets : Manager
 	/// <summary>
 	/// Gets the target data object with its id parameter
 	/// </summary>
-	/// <param name="targtId"></param>
+	/// <param name="targetId"></param>
 	/// <returns></returns>
-	public TalteTix.DataObjectTarget GetDataTarget(Guid targtId)
+	public TalteTix.DataObjectTarget GetDataTarget(Guid targetId)
 	{
-		return Targets.Find(dataLink => dataLink.Id == targtId);
+		return Targets.Find(dataTarget => dataTarget.Id == targetId);
 	}
 
 

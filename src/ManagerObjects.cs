@@ -143,13 +143,13 @@ public class ManagerObjects : Manager
     /// </summary>
     public void LoadHierarchy()
     {
-        List<string> datas = new();
+        List<string> objectNames = new();
         foreach (var item in GetDataObjects())
         {
-            datas.Add(item.GetSettingName().Value);
+            objectNames.Add(item.GetSettingName().Value);
         }
 
-        ManagerUI.ProgressionBox.SetSubSteps("Hierarchy", datas);
+        ManagerUI.ProgressionBox.SetSubSteps("Hierarchy", objectNames);
 
         foreach (var item in GetDataObjects())
         {

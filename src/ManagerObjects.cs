@@ -758,9 +758,6 @@ public class ManagerObjects : Manager
         }
 
         if (dataObject == null)
-            dataObject = ManagerObjectsDolly.Dollys.Find(dataObject => dataObject.Id == dataObjectId);
-
-        if (dataObject == null)
             dataObject = ManagerObjectsLightFixtures.LightFixtures.Find(dataObject => dataObject.Id == dataObjectId);
 
         if (dataObject == null)

@@ -464,32 +464,32 @@ public class ManagerObjects : Manager
             DataObject newObjectCloned = null;
             if (dataObjectSource.GetType() == typeof(DataObjectGroup))
             {
-                newObjectCloned = (dataObjectSource as DataObjectGroup).Clone() as DataObjectGroup;
+                newObjectCloned = dataObjectSource.Clone() as DataObjectGroup;
                 ManagerObjectsGroups.Groups.Add(newObjectCloned as DataObjectGroup);
 
             }
 
             else if (dataObjectSource.GetType() == typeof(DataObjectMesh) || dataObjectSource.GetType().IsSubclassOf(typeof(DataObjectMesh)))
             {
-                newObjectCloned = (dataObjectSource as DataObjectMesh).Clone() as DataObjectMesh;
+                newObjectCloned = dataObjectSource.Clone() as DataObjectMesh;
                 ManagerObjectsMeshes.Meshes.Add(newObjectCloned as DataObjectMesh);
             }
 
             else if (dataObjectSource.GetType() == typeof(DataObjectDolly))
             {
-                newObjectCloned = (dataObjectSource as DataObjectDolly).Clone() as DataObjectDolly;
+                newObjectCloned = dataObjectSource.Clone() as DataObjectDolly;
                 ManagerObjectsDolly.Dollys.Add(newObjectCloned as DataObjectDolly);
 
             }
             else if (dataObjectSource.GetType().IsSubclassOf(typeof(DataObjectLightSystem)))
             { 
                
-                newObjectCloned= (dataObjectSource as DataObjectLightSystem).Clone() as DataObjectLightSystem;
+                newObjectCloned= dataObjectSource.Clone() as DataObjectLightSystem;
                 ManagerObjectsLightFixtures.LightFixtures.Add(newObjectCloned as DataObjectLight);
             }
             else if( dataObjectSource.GetType() == typeof(DataObjectLightFixture))
             { 
-                newObjectCloned= (dataObjectSource as DataObjectLightFixture).Clone() as DataObjectLightFixture;
+                newObjectCloned= dataObjectSource.Clone() as DataObjectLightFixture;
                 ManagerObjectsLightFixtures.LightFixtures.Add(newObjectCloned as DataObjectLight);
                 // The option set of the clone is taken from the LightFixture component type on the
                 // source's GameObject. If the source has no GameObject, the default options are
@@ -500,12 +500,12 @@ public class ManagerObjects : Manager
 
             else if (dataObjectSource.GetType() == typeof(DataObjectVirtualCamera))
             {
-                newObjectCloned = (dataObjectSource as DataObjectVirtualCamera).Clone() as DataObjectVirtualCamera;
+                newObjectCloned = dataObjectSource.Clone() as DataObjectVirtualCamera;
                 DataObjectVirtualCamera vc = newObjectCloned as DataObjectVirtualCamera;
 
                 // A cloned camera gets its own cloned target, so moving the copy's target does not
                 // move the original.
-                DataObjectTarget target = ManagerObjects.GetDataObject(vc.DataObjectTargetId).Clone() as DataObjectTarget;
+                DataObjectTarget target = GetDataObject(vc.DataObjectTargetId).Clone() as DataObjectTarget;
                 ManagerObjectsTargets.Targets.Add(target);
                 vc.DataObjectTargetId = target.Id;
 
@@ -536,7 +536,7 @@ public class ManagerObjects : Manager
 
         // The object is visible in a mixer when any bit of the object's mask overlaps the mixer's
         // mask. For example, 0b0110 & 0b0100 is non-zero, so the object is visible.
-        return ((dataObject.LayerMask.Value & layerMask) > 0) ? true : false;
+        return (dataObject.LayerMask.Value & layerMask) > 0;
     }
 
     public void SetPosition(Guid dataObjectId, Vector3 position)
